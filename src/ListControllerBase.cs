@@ -264,8 +264,9 @@ namespace Polenter.ListViewControllers
             List<T> store = items == null ? new List<T>() : new List<T>(items);
             _listView.BeginUpdate();
             ClearSelection();
-            foreach (ListViewItem lvi in _listView.Items)
+            for (int i = 0; i < _listView.Items.Count; i++)
             {
+                ListViewItem lvi = _listView.Items[i];
                 // Every row's Tag must be a ListItemWrapper<T>. A row added without one makes this
                 // cast throw.
                 T item = ((ListItemWrapper<T>)lvi.Tag).Data;
@@ -300,8 +301,9 @@ namespace Polenter.ListViewControllers
             {
                 if (!(index < 0))
                 {
-                    foreach (ListViewItem lvi in _listView.Items)
+                    for (int i = 0; i < _listView.Items.Count; i++)
                     {
+                        ListViewItem lvi = _listView.Items[i];
                         if (lvi.Index == index)
                         {
                             lvi.Selected = true;
