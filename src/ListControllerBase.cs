@@ -125,7 +125,7 @@ namespace Polenter.ListViewControllers
         /// </summary>
         public int GetSelectedItemsCount()
         {
-            return _listView.SelectedItems.Count;
+            return _listView.SelectedIndices.Count;
         }
 
         /// <summary>
@@ -200,7 +200,11 @@ namespace Polenter.ListViewControllers
         /// </summary>
         public void ClearSelection()
         {
-            _listView.SelectedItems.Clear();
+            // A virtual ListView offers no SelectedItems, so its selection is cleared by index.
+            if (_listView.VirtualMode)
+                _listView.SelectedIndices.Clear();
+            else
+                _listView.SelectedItems.Clear();
         }
 
         /// <summary>
@@ -554,7 +558,7 @@ namespace Polenter.ListViewControllers
         private void OnSelectedIndexChanged()
         {
             T newSelectedItem = null;
-            if (_listView.SelectedItems.Count > 0)
+            if (_listView.SelectedIndices.Count > 0)
             {
                 // The first selected row determines SelectedItem when several rows are selected.
                 int i = _listView.SelectedIndices[0];

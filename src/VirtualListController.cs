@@ -93,8 +93,9 @@ namespace Polenter.ListViewControllers
             }
             IList<T> returnValue = new List<T>(GetSelectedItemsCount());
 
-            foreach (ListViewItem listItem in this.ListView.SelectedItems)
+            foreach (int index in this.ListView.SelectedIndices)
             {
+                ListViewItem listItem = this.ListView.Items[index];
                 // Each selected row comes through RetrieveVirtualItem, so its Tag is the wrapper
                 // built in the handler above.
                 var data = ((ListItemWrapper<T>)listItem.Tag).Data;
