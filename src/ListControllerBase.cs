@@ -83,13 +83,13 @@ namespace Polenter.ListViewControllers
         {
             add
             {
-                // Combine with a null field yields the new handler alone. Removing the last
+                // Adding to a null field yields the new handler alone. Removing the last
                 // handler sets the field back to null, which OnDoubleClick checks.
-                _doubleClickCore = (EventHandler)System.Delegate.Combine(_doubleClickCore, value);
+                _doubleClickCore += value;
             }
             remove
             {
-                _doubleClickCore = (EventHandler)System.Delegate.Remove(_doubleClickCore, value);
+                _doubleClickCore -= value;
             }
         }
         #endregion
@@ -102,11 +102,11 @@ namespace Polenter.ListViewControllers
         {
             add
             {
-                _clickCore = (EventHandler)System.Delegate.Combine(_clickCore, value);
+                _clickCore += value;
             }
             remove
             {
-                _clickCore = (EventHandler)System.Delegate.Remove(_clickCore, value);
+                _clickCore -= value;
             }
         }
         #endregion
@@ -326,11 +326,11 @@ namespace Polenter.ListViewControllers
         {
             add
             {
-                _selectionChangedCore = (EventHandler)System.Delegate.Combine(_selectionChangedCore, value);
+                _selectionChangedCore += value;
             }
             remove
             {
-                _selectionChangedCore = (EventHandler)System.Delegate.Remove(_selectionChangedCore, value);
+                _selectionChangedCore -= value;
             }
         }
         #endregion
@@ -437,11 +437,11 @@ namespace Polenter.ListViewControllers
         {
             add
             {
-                _creatingListViewItem = (ListItemWrapperEventHandler<T>)System.Delegate.Combine(_creatingListViewItem, value);
+                _creatingListViewItem += value;
             }
             remove
             {
-                _creatingListViewItem = (ListItemWrapperEventHandler<T>)System.Delegate.Remove(_creatingListViewItem, value);
+                _creatingListViewItem -= value;
             }
         }
 
