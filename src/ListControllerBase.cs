@@ -303,7 +303,7 @@ namespace Polenter.ListViewControllers
             // the selection has already been cleared.
             foreach (int index in indexes)
             {
-                if (!(index < 0))
+                if (index >= 0)
                 {
                     for (int i = 0; i < _listView.Items.Count; i++)
                     {
@@ -411,8 +411,7 @@ namespace Polenter.ListViewControllers
             // A null list passes through, as in the virtual controller before Fill. Otherwise the
             // caller gets a copy, so changing it leaves the stored list untouched.
             if (list == null) return null;
-            IList<T> returnValue = new List<T>(list);
-            return returnValue;
+            return new List<T>(list);
         }
 
         /// <summary>
@@ -496,10 +495,8 @@ namespace Polenter.ListViewControllers
         {
             // Returns null before the first selection change; otherwise a copy the caller may
             // modify freely.
-            IList<T> list = _selectedItems;
-            if (list == null) return null;
-            IList<T> returnValue = new List<T>(list);
-            return returnValue;
+            if (_selectedItems == null) return null;
+            return new List<T>(_selectedItems);
         }
 
         /// <summary>

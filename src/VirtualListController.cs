@@ -93,13 +93,12 @@ namespace Polenter.ListViewControllers
             }
             IList<T> returnValue = new List<T>(GetSelectedItemsCount());
 
-            foreach (int index in this.ListView.SelectedIndices)
+            foreach (int index in ListView.SelectedIndices)
             {
-                ListViewItem listItem = this.ListView.Items[index];
+                ListViewItem listItem = ListView.Items[index];
                 // Each selected row comes through RetrieveVirtualItem, so its Tag is the wrapper
                 // built in the handler above.
-                var data = ((ListItemWrapper<T>)listItem.Tag).Data;
-                returnValue.Add(data);
+                returnValue.Add(((ListItemWrapper<T>)listItem.Tag).Data);
             }
             return returnValue;
         }
