@@ -20,7 +20,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J1_FillAndAddItem_AddOneFilledRowPerObjectInOrder()
+        public void FillAndAddItem_AddOneFilledRowPerObjectInOrder()
         {
             _controller.AddItem(Cid);
 
@@ -32,7 +32,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J2_UpdateItemMovesRowToEnd_UpdateItemAtKeepsPlace_BadIndexThrowsFirst()
+        public void UpdateItemMovesRowToEnd_UpdateItemAtKeepsPlace_BadIndexThrowsFirst()
         {
             _controller.AddItem(Cid);
             _controller.AddItem(Ann);
@@ -52,7 +52,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J3_RemoveItemByReference_RemoveItemAt_ClearDropsRowsAndSelection()
+        public void RemoveItemByReference_RemoveItemAt_ClearDropsRowsAndSelection()
         {
             _controller.AddItem(Cid);
             _controller.AddItem(Ann);
@@ -72,7 +72,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J5_ReadBack_CopiesByReferenceAndThrowsOutsideList()
+        public void ReadBack_CopiesByReferenceAndThrowsOutsideList()
         {
             IList<Person> items = _controller.GetItems();
             Assert.Equal(new[] { Ann, Bob }, items);
@@ -85,7 +85,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J6_SelectionChanged_SeesRefreshedCache()
+        public void SelectionChanged_SeesRefreshedCache()
         {
             Assert.Null(_controller.GetSelectedItems());
             Assert.Equal(-1, _controller.GetSelectedIndex());
@@ -111,7 +111,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J7_SelectFromCode()
+        public void SelectFromCode()
         {
             _controller.AddItem(Cid);
             _controller.SelectItems(new[] { new Person("Cid", 0), Ann });
@@ -130,7 +130,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J8_FocusItem_AndFocusIsRecordedOnLeave()
+        public void FocusItem_AndFocusIsRecordedOnLeave()
         {
             _controller.AddItem(Cid);
             _controller.FocusItem(Bob);
@@ -147,7 +147,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J9_ClickAndDoubleClick_AreRaisedWithControllerAsSender()
+        public void ClickAndDoubleClick_AreRaisedWithControllerAsSender()
         {
             var senders = new List<string>();
             _controller.Click += (s, e) => senders.Add(s == _controller ? "click" : "?");

@@ -18,7 +18,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J4_Fill_SetsSizeKeepsCopyAndBuildsRowsOnRequest()
+        public void Fill_SetsSizeKeepsCopyAndBuildsRowsOnRequest()
         {
             var people = new List<Person> { Ann, Bob, Cid };
             _controller.Fill(people);
@@ -35,7 +35,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J5_ReadBack_NullBeforeFillAndOutsideList()
+        public void ReadBack_NullBeforeFillAndOutsideList()
         {
             Assert.Null(_controller.GetItems());
             Assert.Null(_controller.GetItem(0));
@@ -54,7 +54,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J6_SelectionChanged_SeesRefreshedCache()
+        public void SelectionChanged_SeesRefreshedCache()
         {
             _controller.Fill(new List<Person> { Ann, Bob, Cid });
             Person seen = null;
@@ -72,7 +72,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J7_SelectItems_ByObjectsAndIndexes()
+        public void SelectItems_ByObjectsAndIndexes()
         {
             _controller.Fill(new List<Person> { Ann, Bob, Cid });
 
@@ -89,7 +89,7 @@ namespace Polenter.ListViewControllers.Tests
         }
 
         [Fact]
-        public void J8_FocusItem_FindsTheObjectsRow()
+        public void FocusItem_FindsTheObjectsRow()
         {
             _controller.Fill(new List<Person> { Ann, Bob, Cid });
 
