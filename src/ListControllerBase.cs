@@ -200,11 +200,8 @@ namespace Polenter.ListViewControllers
         /// </summary>
         public void ClearSelection()
         {
-            // A virtual ListView offers no SelectedItems, so its selection is cleared by index.
-            if (_listView.VirtualMode)
-                _listView.SelectedIndices.Clear();
-            else
-                _listView.SelectedItems.Clear();
+            // Cleared by index, as a virtual ListView offers no SelectedItems.
+            _listView.SelectedIndices.Clear();
         }
 
         /// <summary>
